@@ -8,40 +8,10 @@ using System.Windows.Media.Imaging;
 namespace Helper
 {
     /// <summary>
-    /// An Image placed on a Canvas, with its position kept in the attached Canvas.Left and
-    /// Canvas.Top properties.
+    /// The movement, canvas and animation helpers of Sprite.
     /// </summary>
-    public class Sprite : Image
+    public partial class Sprite
     {
-        //Canvas properties
-        public double PosX
-        {
-            get { return (double)this.GetValue(Canvas.LeftProperty); }
-            set { this.SetValue(Canvas.LeftProperty, value); }
-        }
-
-        public double PosY
-        {
-            get { return (double)this.GetValue(Canvas.TopProperty); }
-            set { this.SetValue(Canvas.TopProperty, value); }
-        }
-        //Constructor
-        public Sprite(int width, int height, int left, int top, string image)
-        {
-            this.Name = image;
-            this.Height = height;
-            this.Width = width;
-            this.PosX = left;
-            this.PosY = top;
-            this.SetImage(image);
-        }
-
-        public void SetImage(string source)
-        {
-            // The path is relative, so it resolves against the application package or its origin.
-            this.Source = new BitmapImage(new Uri(source, UriKind.Relative));
-        }
-
         public void MoveLeft(double speed)
         {
             // Canvas Y grows downward, so up and down subtract and add on PosY while left and

@@ -7,7 +7,7 @@ using System.Windows.Media.Imaging;
 
 namespace Helper
 {
-    public class Sprite : System.Windows.Controls.Control
+    public partial class Sprite : System.Windows.Controls.Control
     {
         //properties
         private double _posX = 0;

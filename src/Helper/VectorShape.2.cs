@@ -11,99 +11,12 @@ using WoopGame;
 namespace Helper
 {
     /// <summary>
-    /// A UserControl whose content is the XAML control picked by enShape, placed on a Canvas
-    /// through the attached Left and Top properties.
+    /// The movement, canvas and parent helpers of VectorShape.
     /// </summary>
-    public class VectorShape : UserControl
+    public partial class VectorShape
     {
-        //Enumerated List
-        public enum enShape
-        {
-            red,
-            green,
-            yellow,
-            squirrelleft,
-            squirrelright,
-            squirrelrun,
-            flyingsquirel,
-            fishing,
-            player,
-            Star,
-            star2,
-            star3
-        }
-        
         //Properties
         public Canvas MyCanvas;
-        public double PosX
-        {
-            get { return (double)this.GetValue(Canvas.LeftProperty); }
-            set { this.SetValue(Canvas.LeftProperty, value); }
-        }
-
-        public double PosY
-        {
-            get { return (double)this.GetValue(Canvas.TopProperty); }
-            set { this.SetValue(Canvas.TopProperty, value); }
-        }
-
-
-        //Constructor
-        public VectorShape(int width, int height, double left, double top, enShape enshape)
-        {
-            // The enum name becomes the element Name, so several shapes of the same kind share one
-            // name.
-            this.Name = enshape.ToString();
-            this.Height = height;
-            this.Width = width;
-            this.PosX = left;
-            // Size and position are set before Content, so they apply whichever control is chosen
-            // below.
-            this.PosY = top;
-
-            switch (enshape)
-            {
-                case enShape.red:
-                    this.Content = new shapered();
-                    break;
-                case enShape.green:
-                    this.Content = new shapegreen();
-                    break;
-                case enShape.yellow:
-                    this.Content = new shapeyellow();
-                    break;
-                case enShape.squirrelleft:
-                    this.Content = new squirrelleft();
-                    break;
-                case enShape.squirrelright:
-                    this.Content = new squirrelright();
-                    break;
-                case enShape.squirrelrun:
-                    // squirrelrun maps to Movieclip and star3 to Defense, not to controls named
-                    // after the value.
-                    this.Content = new Movieclip();
-                    break;
-                case enShape.flyingsquirel:
-                    this.Content = new flyingsquirell();
-                    break;
-                case enShape.fishing:
-                    this.Content = new fishing();
-                    break;
-                case enShape.player:
-                    this.Content = new playersquirrel();
-                    break;
-                case enShape.Star:
-                    this.Content = new Star();
-                    break;
-                case enShape.star2:
-                    this.Content = new Star2();
-                    break;
-                case enShape.star3:
-                    this.Content = new Defense();
-                    break;
-
-            }
-        }
 
         //Methods
         public void MoveLeft(double speed)

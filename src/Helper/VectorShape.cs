@@ -9,7 +9,7 @@ namespace Helper
     /// A control showing one ellipse, rectangle or path shape, with box hit tests matching
     /// Sprite's.
     /// </summary>
-    public class VectorShape : Control
+    public partial class VectorShape : Control
     {
         public enum enShape
         {

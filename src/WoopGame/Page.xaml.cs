@@ -8,9 +8,6 @@ using System.Windows.Ink;
 using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Media.Animation;
-using WPF.JoshSmith.ServiceProviders.UI;
-using WoopGameTest;
-using Woops;
 using System.Windows.Browser;
 
 namespace WoopGame
