@@ -969,6 +969,7 @@ namespace WoopGame
                     playagain.PosX = _startingWidth / 2 - 180;
                     playagain.PosY = _startingHeight / 2 - 35;
                     playagain.ShowLevel(MyCanvas);
+                    ShowEndBanner();
                     playagain.FadingIn = true;
                     playagain.Complete = true;
                 }
@@ -1076,6 +1077,7 @@ namespace WoopGame
 
                     if (bannertickcount >= 250)
                     {
+                        AddBanner();
                         bannertickcount = 0;
                     }
 
