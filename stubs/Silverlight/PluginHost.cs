@@ -49,18 +49,12 @@ namespace Silverlight
         }
 
         /// <summary>
-        /// Runs the clock on in steps of 10 ms.
+        /// One frame, the clock moved on by the given time: Loaded for what joined the tree,
+        /// BeginInvoke actions, media, then the storyboards whose Duration has passed.
         /// </summary>
-        public static void Advance(int milliseconds)
+        public static void Advance(double milliseconds)
         {
-            for (int left = milliseconds; left > 0; left -= 10) Step(TimeSpan.FromMilliseconds(Math.Min(10, left)));
-        }
-
-        /// <summary>
-        /// One step: Loaded for what joined the tree, BeginInvoke actions, media, then storyboards.
-        /// </summary>
-        static void Step(TimeSpan time)
-        {
+            TimeSpan time = TimeSpan.FromMilliseconds(milliseconds);
             Now += time;
             List<Action> actions = Deployment.Current.Dispatcher.Queue.ToList();
             Deployment.Current.Dispatcher.Queue.Clear();

@@ -1,5 +1,6 @@
 // Stand-in of the browser plug-in: creates WoopGame.App, raises Startup, runs the clock in real
-// time and runs the typed commands in turn while the game keeps running.
+// time at Silverlight's default 60 frames a second, and runs the typed commands in turn while the
+// game keeps running.
 using System;
 using System.Collections.Concurrent;
 using System.Diagnostics;
@@ -11,6 +12,7 @@ namespace SilverlightHost
 {
     public static class Program
     {
+        const double FrameTime = 1000.0 / 60;
         const string Commands = "Commands: down X Y, up X Y, click X Y, key NAME (such as Space), wait MS, screen";
 
         public static int Main()
@@ -29,7 +31,7 @@ namespace SilverlightHost
                 long waitUntil = 0;
                 while (true)
                 {
-                    while (PluginHost.Now.TotalMilliseconds + 10 <= clock.ElapsedMilliseconds) PluginHost.Advance(10);
+                    while (PluginHost.Now.TotalMilliseconds + FrameTime <= clock.Elapsed.TotalMilliseconds) PluginHost.Advance(FrameTime);
                     string line;
                     if (clock.ElapsedMilliseconds < waitUntil || !lines.TryTake(out line, 10))
                     {

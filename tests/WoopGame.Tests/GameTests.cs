@@ -16,7 +16,7 @@ namespace WoopGame.Tests
 {
     /// <summary>
     /// Each test starts WoopGame.App as the host does, with Utils' Random seeded, and lets the
-    /// title fade in.
+    /// title fade in; the clock runs in frames of 10 ms, a tick of the game loop each.
     /// </summary>
     public class GameTests
     {
@@ -29,7 +29,7 @@ namespace WoopGame.Tests
             typeof(Helper.Utils).GetField("random", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, new Random(7));
             Console.SetOut(browser);
             PluginHost.Start(app);
-            PluginHost.Advance(240);
+            Ticks(24);
             canvas = (Canvas)((Page)app.RootVisual).Content;
         }
 
@@ -41,7 +41,7 @@ namespace WoopGame.Tests
 
         static void Ticks(int count)
         {
-            PluginHost.Advance(10 * count);
+            for (int i = 0; i < count; i++) PluginHost.Advance(10);
         }
 
         string Label(string name)
