@@ -124,7 +124,11 @@ namespace System.Windows.Controls
 
         internal override Size? NaturalSize
         {
-            get { return TemplateRoot == null ? base.NaturalSize : TemplateRoot.HitSize; }
+            get
+            {
+                UIElement child = VisualChildren.FirstOrDefault();
+                return child == null ? base.NaturalSize : child.HitSize;
+            }
         }
     }
 
@@ -147,11 +151,6 @@ namespace System.Windows.Controls
         internal override IEnumerable<UIElement> VisualChildren
         {
             get { return _content == null ? base.VisualChildren : new[] { _content }; }
-        }
-
-        internal override Size? NaturalSize
-        {
-            get { return _content == null ? base.NaturalSize : _content.HitSize; }
         }
     }
 
