@@ -193,9 +193,11 @@ namespace WoopGame
             WallBlock[] wbToRemove = new WallBlock[1000];
             Ship.Puff[] pfToRemove = new Ship.Puff[100];
             Ship.Laser[] lsToRemove = new Ship.Laser[100];
-            WallBlock.LaserUp[] laseruptoremove = new WallBlock.LaserUp[10];
+            // Laser-ups and shields leave only when picked up or swept, so a long run can
+            // queue as many as the canvas holds.
+            WallBlock.LaserUp[] laseruptoremove = new WallBlock.LaserUp[MyCanvas.Children.Count];
             WallBlock.Banner[] bannertoremove = new WallBlock.Banner[10];
-            WallBlock.Sheild[] sheildtoremove = new WallBlock.Sheild[10];
+            WallBlock.Sheild[] sheildtoremove = new WallBlock.Sheild[MyCanvas.Children.Count];
 
             WallBlock blk;
             Ship.Puff pf;
@@ -319,14 +321,16 @@ namespace WoopGame
                     lu = (WallBlock.LaserUp)o;
 
                     // Collecting a laser-up adds 3 lasers and flashes the background green. The
-                    // flash is reverted after 5 ticks by backgroundresetticks.
+                    // flash is reverted after 5 ticks by backgroundresetticks. During a stop sweep
+                    // it is only removed, with no lasers and no flash.
                     if (lu.IntersectsWith(ship) || stopgameloop)
                     {
-                        MyCanvas.Background = new System.Windows.Media.SolidColorBrush(Color.FromArgb(255, 102, 255, 0)); //add the green background for three seconds
-                        backgroundreset = true;
+                        if (!stopgameloop) {
+                            MyCanvas.Background = new System.Windows.Media.SolidColorBrush(Color.FromArgb(255, 102, 255, 0)); //add the green background for three seconds
+                            backgroundreset = true;
 
-                        ship.LaserCount += 3;
-                        lbllasers.Text = "Lasers: " + ship.LaserCount;
+                            ship.LaserCount += 3;
+                            lbllasers.Text = "Lasers: " + ship.LaserCount; }
 
                         laseruptoremove[numlutoremove] = lu;
                         numlutoremove++;
@@ -343,12 +347,12 @@ namespace WoopGame
                     sh = (WallBlock.Sheild)o;
 
                     // A shield is not picked up while the ship is breaking apart. During a stop
-                    // sweep it is only removed, with no shield granted.
+                    // sweep it is only removed, with no shield granted and no flash.
                     if ((sh.IntersectsWith(ship) && !ship.BreakingApart) || stopgameloop)
                     {
-                        MyCanvas.Background = new System.Windows.Media.SolidColorBrush(Color.FromArgb(255, 5, 205, 241)); //add the blue background for three seconds
-                        backgroundreset = true;
                         if (!stopgameloop) {
+                            MyCanvas.Background = new System.Windows.Media.SolidColorBrush(Color.FromArgb(255, 5, 205, 241)); //add the blue background for three seconds
+                            backgroundreset = true;
                             ship.SetImage("images/shipsheild.png");
                             ship.SheildCount++; }
 
@@ -388,7 +392,7 @@ namespace WoopGame
             //now loop and remove off canvas walls
             if (numwbtoremove > 0)
             {
-                for (int i = 0; i <= numwbtoremove; i++)
+                for (int i = 0; i < numwbtoremove; i++)
                 {
                     MyCanvas.Children.Remove(wbToRemove[i]);
                     wbToRemove[i] = null;
@@ -398,7 +402,7 @@ namespace WoopGame
 
             if (numpftoremove > 0)
             {
-                for (int i = 0; i <= numpftoremove; i++)
+                for (int i = 0; i < numpftoremove; i++)
                 {
                     MyCanvas.Children.Remove(pfToRemove[i]);
                     pfToRemove[i] = null;
@@ -407,7 +411,7 @@ namespace WoopGame
 
             if (numlstoremmove > 0)
             {
-                for (int i = 0; i <= numlstoremmove; i++)
+                for (int i = 0; i < numlstoremmove; i++)
                 {
                     MyCanvas.Children.Remove(lsToRemove[i]);
                     lsToRemove[i] = null;
@@ -416,7 +420,7 @@ namespace WoopGame
 
             if (numlutoremove > 0)
             {
-                for (int i = 0; i <= numlutoremove; i++)
+                for (int i = 0; i < numlutoremove; i++)
                 {
                     MyCanvas.Children.Remove(laseruptoremove[i]);
                     laseruptoremove[i] = null;
@@ -425,7 +429,7 @@ namespace WoopGame
 
             if (numbnrtoremove > 0)
             {
-                for (int i = 0; i <= numbnrtoremove; i++)
+                for (int i = 0; i < numbnrtoremove; i++)
                 {
                     MyCanvas.Children.Remove(bannertoremove[i]);
                     bannertoremove[i] = null;
@@ -433,7 +437,7 @@ namespace WoopGame
             }
             if (numshtoremove > 0)
             {
-                for (int i = 0; i <= numshtoremove; i++)
+                for (int i = 0; i < numshtoremove; i++)
                 {
                     MyCanvas.Children.Remove(sheildtoremove[i]);
                     sheildtoremove[i] = null;
@@ -964,6 +968,8 @@ namespace WoopGame
                 // play-again, fade it in, then stop the loop and record the best distance.
                 if (ship.BreakApartDone && !playagain.Complete && !playagain.FadingIn) 
                 {
+                    // Dropped first, so the handler stays attached once over several runs.
+                    playagain.MouseLeftButtonDown -= new MouseButtonEventHandler(playagain_MouseLeftButtonDown);
                     playagain.MouseLeftButtonDown += new MouseButtonEventHandler(playagain_MouseLeftButtonDown); 
 
                     playagain.PosX = _startingWidth / 2 - 180;

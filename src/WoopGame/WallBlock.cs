@@ -9,7 +9,7 @@ namespace WoopGame
 {
     /// <summary>
     /// A block of the wall; Exploding stays true from Explode until the shared explosion image has
-    /// faded out.
+    /// faded out, or a later block's Explode has taken it.
     /// </summary>
     public class WallBlock : VectorShape
     {
@@ -22,6 +22,7 @@ namespace WoopGame
         /// explosion shows at a time.
         /// </summary>
         private static Sprite _explosion = new Sprite(100, 124, -1000, 0, "images/wallexplosion.png");
+        private static WallBlock _explodingblock = null;
 
         public class LaserUp : Sprite
         {
@@ -152,6 +153,9 @@ namespace WoopGame
             // less.
             _explosion.PosX = this.PosX - 50;
             _explosion.PosY = this.PosY;
+            // The sprite starts its fade again for this block, which takes it from any other.
+            _explosion.Opacity = 1;
+            _explodingblock = this;
 
 
 
@@ -164,6 +168,12 @@ namespace WoopGame
 
         public void DoExplode(double speed)
         {
+            // A block whose explosion was taken by a later one is done at once.
+            if (_explodingblock != this)
+            {
+                this.Exploding = false;
+                return;
+            }
             // Opacity drops by speed each tick: at 0.05 the fade takes 20 ticks before the sprite
             // is reset.
             _explosion.Opacity -= speed;

@@ -21,6 +21,11 @@ namespace System.Windows.Controls
             _owner = owner;
         }
 
+        public int Count
+        {
+            get { return _items.Count; }
+        }
+
         public void Add(UIElement element)
         {
             if (element.Parent != null) throw new InvalidOperationException("Element is already the child of another element.");

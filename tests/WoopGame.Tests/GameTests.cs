@@ -237,6 +237,19 @@ namespace WoopGame.Tests
             Assert.Equal("Lasers: 3", Label("Lasers"));
             Ticks(5);
             Assert.Equal("Distance: 5", Label("Distance"));
+
+            // A long second run leaves more than ten laser-ups behind, and play-again still
+            // sweeps them and starts one run.
+            Fly(ship, 7000);
+            Assert.True(canvas.Children.OfType<WallBlock.LaserUp>().Count() > 10);
+            for (int i = 0; i < 1000 && !ship.BreakingApart; i++) Ticks(1);
+            Ticks(300);
+            var handlers = (MulticastDelegate)typeof(UIElement).GetField("MouseLeftButtonDown", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(playAgain);
+            Assert.Single(handlers.GetInvocationList());
+            Click(350, 250);
+            Assert.Empty(canvas.Children.OfType<WallBlock.LaserUp>());
+            Ticks(5);
+            Assert.Equal("Distance: 5", Label("Distance"));
         }
 
         [Fact]
