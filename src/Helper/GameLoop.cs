@@ -21,8 +21,8 @@ namespace Helper
             stoptimer = false;
 
             timer.Duration = TimeSpan.FromMilliseconds(interval);
-            // Each Start call adds another Completed handler, so calling Start twice makes every
-            // tick fire more than once.
+            // The handler is dropped first, so it stays attached once however often Start runs.
+            timer.Completed -= new EventHandler(timer_Completed);
             timer.Completed += new EventHandler(timer_Completed);
 
             timer.Begin();

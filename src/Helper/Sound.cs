@@ -17,6 +17,7 @@ namespace Helper
         Canvas _parentcanvase;
         string _source;
         bool _loaded = false;
+        bool _opened = false;
         public MediaElement GetMediaElement()
         {
             return _me;
@@ -43,6 +44,7 @@ namespace Helper
 
         void _me_MediaOpened(object sender, RoutedEventArgs e)
         {
+            _opened = true;
             // -1 means no loop; otherwise a marker at looptime milliseconds seeks back to the
             // start.
             if (_looptime == -1)
@@ -92,6 +94,8 @@ namespace Helper
         public void PlayInBackGround(int looptime)
         {
             _looptime = looptime;
+            // Media that has already opened gets its loop marker now.
+            if (_opened) _me_MediaOpened(_me, null);
             Play();
         }
         public void Stop()

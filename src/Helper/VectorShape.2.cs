@@ -48,9 +48,9 @@ namespace Helper
         //parent
         public static WallBlock GetParent(DependencyObject obj)
         {
+            // Past the root, with no WallBlock ancestor found, the answer is null.
+            if (obj == null) return null;
             WallBlock dpm = VisualTreeHelper.GetParent(obj) as WallBlock;
-            // No root check: when no WallBlock ancestor exists, GetParent finally receives null
-            // and the call fails rather than returning null.
             if (dpm == null)
                 return GetParent(VisualTreeHelper.GetParent(obj));
             return dpm;

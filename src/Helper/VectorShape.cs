@@ -130,14 +130,17 @@ namespace Helper
         public void setWidth(int value)
         {
             this._width = value;
-            // These setters resize only the ellipse and throw for a rectangle or path shape, where
-            // _vectorellipse is null.
-            this._vectorellipse.Width = value;
+            // Like the properties below, these setters update whichever shape the template made.
+            if (_vectorellipse != null) this._vectorellipse.Width = value;
+            if (_vectorpath != null) this._vectorpath.Width = value;
+            if (_vectorrectangle != null) this._vectorrectangle.Width = value;
         }
         public void setHeight(int value)
         {
             this._height = value;
-            this._vectorellipse.Height = value;
+            if (_vectorellipse != null) this._vectorellipse.Height = value;
+            if (_vectorpath != null) this._vectorpath.Height = value;
+            if (_vectorrectangle != null) this._vectorrectangle.Height = value;
         }
         public int GetWidth()
         {

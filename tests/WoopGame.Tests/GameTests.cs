@@ -303,6 +303,12 @@ namespace WoopGame.Tests
             Ticks(3);
             Assert.False(sound.IsPlaying);
             Assert.Equal(TimeSpan.Zero, media.Position);
+
+            var opened = new Helper.Sound("sounds/loop.mp3", canvas);
+            Ticks(2);
+            opened.PlayInBackGround(100);
+            Ticks(12);
+            Assert.Equal(TimeSpan.FromMilliseconds(20), opened.GetMediaElement().Position);
         }
 
         [Fact]
@@ -327,6 +333,11 @@ namespace WoopGame.Tests
             var banner = new WallBlock.Banner(168, 105, 0, 0, "images/cicbanner.png");
             Assert.True(banner.HitsWallBlock(wall, 264, 335, 2, 2));
             Assert.False(banner.HitsWallBlock(wall, 263, 335, 2, 2));
+
+            canvas.Children.Add(wall);
+            wall.setWidth(50);
+            wall.setHeight(20);
+            Assert.Contains("WallBlock at 266,235 size 50x20", PluginHost.Screen());
         }
     }
 }
