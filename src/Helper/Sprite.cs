@@ -104,7 +104,7 @@ namespace Helper
             set
             {
                 this._Opacity = value;
-                ((UIElement)_spriteImage).Opacity = value;
+                _spriteImage.Opacity = value;
             }
         }
         public int zIndex

@@ -867,7 +867,7 @@ namespace WoopGame
                         if (!topright) topright = blk.HitsWallBlock(blk2, blk.PosX + blk.GetWidth(), blk.PosY, 2, 2);
                         if (!bottomright) bottomright = blk.HitsWallBlock(blk2, blk.PosX + blk.GetWidth(), blk.PosY + blk.GetHeight(), 2, 2);
 
-                        if ((toptop && bottomtop != false && topright != false) && bottomright)
+                        if (toptop && bottomtop && topright && bottomright)
                         {
                             blk.zIndex = 501;
                             blk.Opacity = .7;

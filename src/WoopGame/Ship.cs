@@ -215,7 +215,7 @@ namespace WoopGame
 
                 // A collapsed laser is skipped, so it scores at most once even though it stays in
                 // the list until it leaves the screen.
-                if (l.IntersectsWith((Helper.VectorShape)wb) && l.Visibility == Visibility.Visible)
+                if (l.IntersectsWith(wb) && l.Visibility == Visibility.Visible)
                 {
                     // Only the last laser that hit in this call is kept here.
                     LaserToRemove = l;
